@@ -1,0 +1,5 @@
+public class AIControllerAlly : AIController
+{
+    // The player the stick moves.
+    public Player mainPlayer;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Goal : MonoBehaviour
+{
+    public Vector3 GetPosition()
+    {
+        return transform.position;
+    }
+}
