@@ -48,6 +48,8 @@ public static class Program
 
     static string Run(string[] w)
     {
+        // A path may hold spaces, as in "Button (3)".
+        string path = string.Join(" ", w, 1, Math.Max(w.Length - (w[0] == "status" ? 2 : 1), 0));
         switch (w[0])
         {
             case "frames":
@@ -55,12 +57,12 @@ public static class Program
                 for (int f = 0; f < n; f++) EngineLoop.Step();
                 return n + " frames";
             case "click":
-                GameObject go = Scene.Find(w[1]);
+                GameObject go = Scene.Find(path);
                 Button button = go == null ? null : go.GetComponent<Button>();
-                if (button == null) return "no button " + w[1];
-                if (!go.activeInHierarchy) return w[1] + " is not active";
+                if (button == null) return "no button " + path;
+                if (!go.activeInHierarchy) return path + " is not active";
                 button.onClick.Invoke();
-                return "clicked " + w[1];
+                return "clicked " + path;
             case "back":
                 Input.PressKey(KeyCode.Escape);
                 EngineLoop.Step();
@@ -69,9 +71,10 @@ public static class Program
                 List<string> lines = new List<string>();
                 if (w.Length > 1)
                 {
-                    GameObject top = Scene.Find(w[1]);
-                    if (top == null) return "no object " + w[1];
-                    Show(top, w[1], lines);
+                    GameObject top = Scene.Find(path);
+                    if (top == null) return "no object " + path;
+                    if (!top.activeInHierarchy) return path + " is not active";
+                    Show(top, path, lines);
                 }
                 else
                 {
@@ -89,11 +92,11 @@ public static class Program
                 ball.GetComponent<Rigidbody>().velocity = w.Length > 4 ? new Vector3(F(w[3]), 0f, F(w[4])) : Vector3.zero;
                 return "ball " + ball.transform.position;
             case "status":
-                GameObject p = Scene.Find(w[1]);
+                GameObject p = Scene.Find(path);
                 PlayerStatus ps = p == null ? null : p.GetComponent<PlayerStatus>();
-                if (ps == null) return "no player " + w[1];
-                ps.status = Enum.Parse<PlayerStatus.Status>(w[2]);
-                return w[1] + " " + ps.status;
+                if (ps == null) return "no player " + path;
+                ps.status = Enum.Parse<PlayerStatus.Status>(w[w.Length - 1]);
+                return path + " " + ps.status;
             case "state":
                 GameManage gm = Scene.FindComponent<GameManage>();
                 if (gm == null) return "no game in this scene";

@@ -497,6 +497,7 @@ public class SelectGame : MonoBehaviour
             // The coins are taken only after the balance check above.
             DB.instance.AddCoin(-1 * price);
             selectMain.SyncCoinHeader();
+            setCoinNumStaminaAdd();
             btnStartGame.gameObject.SetActive(true);
             waitLabel.gameObject.SetActive(false);
         }
