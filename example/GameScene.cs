@@ -61,7 +61,7 @@ public static class GameScene
         ally.OtherGK = enemyGK;
         enemy.OtherGK = allyGK;
 
-        Console.WriteLine("Game: league " + db.SelectedLeagueId + ", stage " + stage + ", "
+        Console.WriteLine("Game: league " + (db.SelectedLeagueId + 1) + ", stage " + stage + ", "
             + db.GetTeamInfo(0).name + " vs " + db.GetTeamInfo(stage).name);
     }
 
@@ -79,7 +79,7 @@ public static class GameScene
         bool keeper = id == 4;
         GameObject go = new GameObject(keeper ? "GK" : "Player" + id);
         go.transform.parent = team.transform;
-        go.transform.position = new Vector3(-formation[id].x * dir, 0f, formation[id].z * dir);
+        go.transform.position = new Vector3(-formation[id].x * dir, 0f, formation[id].z);
         go.transform.rotation = Quaternion.Euler(0f, 90f * dir, 0f);
 
         Player player;

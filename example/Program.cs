@@ -49,7 +49,7 @@ public static class Program
     static string Run(string[] w)
     {
         // A path may hold spaces, as in "Button (3)".
-        string path = string.Join(" ", w, 1, Math.Max(w.Length - (w[0] == "status" ? 2 : 1), 0));
+        string path = string.Join(" ", w, 1, Math.Max(w.Length - (w[0] == "status" || w[0] == "anim" ? 2 : 1), 0));
         switch (w[0])
         {
             case "frames":
@@ -97,6 +97,12 @@ public static class Program
                 if (ps == null) return "no player " + path;
                 ps.status = Enum.Parse<PlayerStatus.Status>(w[w.Length - 1]);
                 return path + " " + ps.status;
+            case "anim":
+                // The animator controller's part: its transitions start the clips that the code reads.
+                Player player = Scene.Find(path) == null ? null : Scene.Find(path).GetComponent<Player>();
+                if (player == null) return "no player " + path;
+                player.AnimatorPlay(w[w.Length - 1]);
+                return path + " plays " + w[w.Length - 1];
             case "state":
                 GameManage gm = Scene.FindComponent<GameManage>();
                 if (gm == null) return "no game in this scene";
