@@ -4,12 +4,17 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class DBTests
+public class DBTests : IDisposable
 {
 	public DBTests()
 	{
 		// A fresh, missing save file for every test.
 		PlayerPrefs.FilePath = Path.Combine (Path.GetTempPath (), "dbtests-" + Guid.NewGuid () + ".txt");
+	}
+
+	public void Dispose()
+	{
+		File.Delete (PlayerPrefs.FilePath);
 	}
 
 	static void saveScore(int stage, int ally, int enemy)
