@@ -23,7 +23,7 @@ namespace UnityEngine
             get { return objects.FindAll(o => o.transform.parent == null); }
         }
 
-        public static void Reset()
+        internal static void Reset()
         {
             objects.Clear();
             invokes.Clear();
