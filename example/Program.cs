@@ -99,7 +99,8 @@ public static class Program
                 return path + " " + ps.status;
             case "anim":
                 // The animator controller's part: its transitions start the clips that the code reads.
-                Player player = Scene.Find(path) == null ? null : Scene.Find(path).GetComponent<Player>();
+                GameObject model = Scene.Find(path);
+                Player player = model == null ? null : model.GetComponent<Player>();
                 if (player == null) return "no player " + path;
                 player.AnimatorPlay(w[w.Length - 1]);
                 return path + " plays " + w[w.Length - 1];
