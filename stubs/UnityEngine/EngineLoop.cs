@@ -29,7 +29,7 @@ namespace UnityEngine
             invokes.Clear();
         }
 
-        static List<T> Active<T>() where T : Component
+        internal static List<T> Active<T>() where T : Component
         {
             List<T> list = new List<T>();
             foreach (GameObject o in objects.ToArray())
@@ -103,11 +103,7 @@ namespace UnityEngine.SceneManagement
             pending = null;
             EngineLoop.Reset();
             builders[sceneName]();
-            foreach (GameObject o in EngineLoop.objects.ToArray())
-            {
-                Animator a = o.GetComponent<Animator>();
-                if (a != null && o.activeInHierarchy) a.Reset();
-            }
+            foreach (Animator a in EngineLoop.Active<Animator>()) a.Reset();
             EngineLoop.AwakeAll();
         }
     }
