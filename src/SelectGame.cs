@@ -465,10 +465,9 @@ public class SelectGame : MonoBehaviour
         DB.instance.SelectedStageId = stageNo;
 
         // With no stamina, the countdown takes the place of the start button. updateDialogStamina
-        // is called first so the timer text is filled in.
+        // is called once the dialog and wait label are shown, so the timer text is filled in.
         if (DB.instance.CurrentStamina == 0)
         {
-            updateDialogStamina();
             btnStartGame.gameObject.SetActive(false);
             waitLabel.gameObject.SetActive(true);
         }
@@ -478,6 +477,7 @@ public class SelectGame : MonoBehaviour
         }
 
         dialog.SetActive(true);
+        updateDialogStamina();
     }
     void exeAddStamina()
     {

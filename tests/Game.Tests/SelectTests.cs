@@ -159,7 +159,7 @@ public class SelectTests
     {
         Open(Played(1, ("Stamina", 0), ("StartRecover", DateTime.Now.AddMinutes(-12).Ticks)));
         Click("StageMenu/Bar0");
-        Click("StageIconsBg/Icons0/Button (1)");
+        Go("StageIconsBg/Icons0/Button (1)").GetComponent<Button>().onClick.Invoke();
         Assert.False(Active("Dialog/Start"));
         Assert.StartsWith("17:", Text("Dialog/Wait/time"));
     }
