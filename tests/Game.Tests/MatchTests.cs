@@ -49,7 +49,7 @@ public class MatchTests : IDisposable
         Assert.True(Mathf.Abs(d) < 1.5f, t.name + " yaw " + t.rotation.eulerAngles.y);
     }
 
-    // Job 1: each status moves the player toward where PlayerStatus sends it (the offence spot, the
+    // Each status moves the player toward where PlayerStatus sends it (the offence spot, the
     // ball, the goal it attacks, lookTarget, straight on, initPosition + ball / 5), facing that way;
     // a dribbler keeps the ball at its feet.
     [Theory]
@@ -78,7 +78,7 @@ public class MatchTests : IDisposable
         if (status == S.DRIBBLE) Assert.True(Vector3.Distance(Ball.GetHorizontalPosition(), Tr(path).position) < 0.2f);
     }
 
-    // Job 2: in DribbleFast the stick turns the dribbler on the clip's Impact event while the cursor
+    // In DribbleFast the stick turns the dribbler on the clip's Impact event while the cursor
     // follows the stick at once; after TurnBack the dribbler faces the stick and the hold is over.
     [Fact]
     public void StickTurnsTheDribblerAndTheCursor()
@@ -126,7 +126,7 @@ public class MatchTests : IDisposable
         Assert.Equal(hold, Game.dribbleTurnTime, 3);
     }
 
-    // Job 2: in STEEL the stick steers the user's player; the slide runs fast, then stops at 40%.
+    // In STEEL the stick steers the user's player; the slide runs fast, then stops at 40%.
     [Fact]
     public void SteelSlideStopsAtFortyPercent()
     {
@@ -145,7 +145,7 @@ public class MatchTests : IDisposable
         AssertYaw(90f, Tr("Cursor"));
     }
 
-    // Job 3: the keeper chases only a free ball within 7, edges along its line, waits out waitBound,
+    // The keeper chases only a free ball within 7, edges along its line, waits out waitBound,
     // runs at a ball within 2 and goes back when its team has the ball.
     [Fact]
     public void KeeperChasesAFreeBall()
@@ -179,7 +179,7 @@ public class MatchTests : IDisposable
         Assert.False(Game.OnWait);
     }
 
-    // Job 3: CATCHING dives during 15-60% of the jump clip and shuffles toward the ball on IdleG.
+    // CATCHING dives during 15-60% of the jump clip and shuffles toward the ball on IdleG.
     [Fact]
     public void CatchingDivesAndShufflesTowardTheBall()
     {
@@ -193,7 +193,7 @@ public class MatchTests : IDisposable
         Assert.InRange(Tr("Ally/GK").position.z, -1.2f, -0.3f);
     }
 
-    // Job 3: holding the ball, the enemy keeper kicks after 2 s and the user's after 5 s, high,
+    // Holding the ball, the enemy keeper kicks after 2 s and the user's after 5 s, high,
     // toward the centre; meanwhile the other team's idle players go to defend.
     [Theory]
     [InlineData("Enemy/GK", 2f, -1f, "Ally/Player1")]
@@ -225,7 +225,7 @@ public class MatchTests : IDisposable
         Assert.True((gk.transform.position.x - x) * dir > 0.3f);
     }
 
-    // Job 4: PAUSE and REPLAY freeze field players and keepers. Job 3: once the game goes on, a
+    // PAUSE and REPLAY freeze field players and keepers; once the game goes on, a
     // keeper away from its spot runs back to it, then faces the ball.
     [Theory]
     [InlineData(GameManage.State.PAUSE)]
@@ -249,7 +249,7 @@ public class MatchTests : IDisposable
         AssertYaw(Mathf.Atan2(10f - gk.x, -5f - gk.z) * Mathf.Rad2Deg, Tr("Ally/GK"));
     }
 
-    // Job 4: on GOAL the attackers play GoalA/B/C and the defenders GaoB/A/B by MemberID.
+    // On GOAL the attackers play GoalA/B/C and the defenders GaoB/A/B by MemberID.
     [Fact]
     public void GoalPlaysTheCelebrations()
     {
