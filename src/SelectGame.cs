@@ -336,17 +336,17 @@ public class SelectGame : MonoBehaviour
     private void toStageMenu()
     {
 
-        int currentStageNum = 0;
+        int currentLeagueNum = 0;
         // The league is taken from whichever icon page is active. If none is active it falls back
         // to 0.
         for (int i = 0; i < 5; i++)
         {
-            if (stageIcons[i].activeSelf) currentStageNum = i;
+            if (stageIcons[i].activeSelf) currentLeagueNum = i;
         }
 
         stageIconsBgEventReceiver.EndOutMotion = () => {
             stageMenu.SetActive(true);
-            stageIcons[currentStageNum].SetActive(false);
+            stageIcons[currentLeagueNum].SetActive(false);
             stageIconsBg.SetActive(false);
             stageMenuAnimator.Play("menu_in");
         };
@@ -355,7 +355,7 @@ public class SelectGame : MonoBehaviour
 
         Invoke("hideWaku", 0.1f);
         stageIconsBgAnimator.Play("iconsBG_out");
-        stageIconsAnimator[currentStageNum].Play("icons_out");
+        stageIconsAnimator[currentLeagueNum].Play("icons_out");
 
         selectMain.PlaySE(1);
     }
@@ -368,28 +368,28 @@ public class SelectGame : MonoBehaviour
     private void toScoreList()
     {
 
-        int currentStageNum = 0;
+        int currentLeagueNum = 0;
         for (int i = 0; i < 5; i++)
         {
-            if (stageIcons[i].activeSelf) currentStageNum = i;
+            if (stageIcons[i].activeSelf) currentLeagueNum = i;
         }
 
         // The number cleared in this league is clamped to 0..10. Example: a count of 23 viewed on
         // league index 1 gives 10, and on index 2 gives 3.
-        int currentRank = DB.instance.CleardStageId - currentStageNum * 10;
-        if (currentRank > 10) currentRank = 10;
-        else if (currentRank < 0) currentRank = 0;
-        list_sc.SetList(currentStageNum + 1, currentRank);
+        int clearedInLeague = DB.instance.CleardStageId - currentLeagueNum * 10;
+        if (clearedInLeague > 10) clearedInLeague = 10;
+        else if (clearedInLeague < 0) clearedInLeague = 0;
+        list_sc.SetList(currentLeagueNum + 1, clearedInLeague);
         for (int i = 0; i < 10; i++)
         {
-            string stageNum = (currentStageNum * 10 + i + 1).ToString();
+            string stageNum = (currentLeagueNum * 10 + i + 1).ToString();
             stageNums_sc[i].text = stageNum;
             // Rows up to the cleared count show emblems. Cleared rows show scores, and the next
             // open stage shows dashes. Rows past that show the lock image.
-            if (i <= currentRank)
+            if (i <= clearedInLeague)
             {
                 embs_sc[i].sprite = Resources.Load<Sprite>("texture/emblem/emblem_" + stageNum);
-                if (i < currentRank)
+                if (i < clearedInLeague)
                 {
                     scores_sc[i].text = DB.instance.GetScoreText(int.Parse(stageNum));
                 }
@@ -404,7 +404,7 @@ public class SelectGame : MonoBehaviour
                 scores_sc[i].text = "- - -";
             }
         }
-        starNum_sc.text = leagueStars[currentStageNum] + " / " + "30";
+        starNum_sc.text = leagueStars[currentLeagueNum] + " / " + "30";
         scoreList.SetActive(true);
     }
 
