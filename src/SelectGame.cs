@@ -460,7 +460,7 @@ public class SelectGame : MonoBehaviour
         // The enemy strength is one PlayerMaster's stats times 5. This sets it on the same scale
         // as the ally total, which is summed over StartMembers.
         rankEnemy = pm.shoot * 5 + pm.physical * 5 + pm.speed * 5;
-        txDialogRankEnemy.text = Mathf.RoundToInt(rankEnemy).ToString(); ;
+        txDialogRankEnemy.text = Mathf.RoundToInt(rankEnemy).ToString();
 
         DB.instance.SelectedStageId = stageNo;
 
